@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class ExitDoorScript : MonoBehaviour
+{
+
+
+    private bool flag = true;
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+    /// <summary>
+    /// Opens and plays the sound only on the first player contact; later entries do nothing.
+    /// </summary>
+    private void OnTriggerEnter2D(Collider2D other)
+    {
+        if (other.tag == "Player")
+        {
+            if (flag)
+            {
+                GetComponent<Animator>().SetBool("IsOpen", true);
+                GetComponent<AudioSource>().Play();
+                flag = false;
+            }
+        }
+    }
+
+    private void OnTriggerExit2D(Collider2D other)
+    {
+    }
+}
