@@ -88,11 +88,11 @@ namespace UnityEngine
         }
 
         /// <summary>Calls the method of that name on every script of this object, as an animation event or UI event would.</summary>
-        public void SendMessage(string methodName, object value = null)
+        public void SendMessage(string methodName)
         {
             foreach (MonoBehaviour script in components.OfType<MonoBehaviour>().ToList())
             {
-                Engine.Send(script, methodName, value);
+                Engine.Send(script, methodName);
             }
         }
     }

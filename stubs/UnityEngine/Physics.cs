@@ -43,13 +43,11 @@ namespace UnityEngine
 
     public class Collision2D
     {
-        public Collider2D collider { get; }
         public Rigidbody2D rigidbody { get; }
         public Transform transform { get; }
 
         internal Collision2D(Collider2D other)
         {
-            collider = other;
             rigidbody = other.attachedRigidbody;
             transform = rigidbody != null ? rigidbody.transform : other.transform;
         }

@@ -2,7 +2,7 @@
 // the active scene; the scripts clear the old objects themselves.
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
