@@ -30,18 +30,17 @@ public class LaserCam : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Casts up to 100 units along the cam's up axis; with nothing hit, collider is null and
-        // reading its tag throws.
+        // Casts up to 100 units along the cam's up axis; with nothing hit, collider is null.
         RaycastHit2D raycastHit2D = Physics2D.Raycast(transform.position, transform.up, 100f);
         // z of -1 draws the beam in front of the sprites.
         endpoint = new Vector3(raycastHit2D.point.x, raycastHit2D.point.y, -1);
-        if (raycastHit2D.collider.tag == "Player")
+        if (raycastHit2D.collider != null && raycastHit2D.collider.tag == "Player")
         {
             FindObjectOfType<DeathPopup>().TriggerDeathPopup();
             // Retagging the hit body stops the death popup firing again on later frames.
             raycastHit2D.collider.tag = "Untagged";
         }
-        else if (raycastHit2D.collider.tag == "Player_clone")
+        else if (raycastHit2D.collider != null && raycastHit2D.collider.tag == "Player_clone")
         {
             FindObjectOfType<DeathPopup>().IsClone = true;
             FindObjectOfType<DeathPopup>().TriggerDeathPopup();

@@ -8,10 +8,10 @@ public class LoadVolume : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D other)
     {
-        // Music switches on any collider entering, not just the player; only the scene change
-        // below checks the tag.
+        // Music switches on any collider entering, not just the player; only the Level_1 spawn and
+        // the scene change below check the tag.
         music_script music_Script = FindObjectOfType<music_script>();
-        if(scene == "Level_1")
+        if(scene == "Level_1" && other.transform.tag == "Player")
         {
             // Level_1 spawns a new music object, assuming none exists yet when this volume is
             // entered.

@@ -47,12 +47,16 @@ public class Main_Menu_Script : MonoBehaviour
     }
 
     /// <summary>
-    /// Reads the saved level; if none was ever saved GetString returns an empty string and the load
-    /// has no valid name.
+    /// Reads the saved level; if none was ever saved GetString returns an empty string and Continue
+    /// does nothing.
     /// </summary>
     public void Continue()
     {
         string level = PlayerPrefs.GetString("level");
+        if (level == "")
+        {
+            return;
+        }
         // A fresh music object is spawned before the sweep; its music tag keeps it alive through
         // the loop.
         Instantiate(music.gameObject, new Vector3(0, 0, 0), Quaternion.identity);

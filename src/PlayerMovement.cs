@@ -63,7 +63,7 @@ public class PlayerMovement : MonoBehaviour // Basic player movement
         }
 
         // When CanMove is false the idle blocks run last, so IsTimeTraveling ends up as !idle
-        // whatever isDead is.
+        // unless isDead.
         anim.SetBool("IsDead", isDead);
 
         if (!CanMove && !isDead)
@@ -86,7 +86,7 @@ public class PlayerMovement : MonoBehaviour // Basic player movement
 
         // Horizontal movement is zeroed while frozen, but the vertical speed is kept so the body
         // still falls.
-        if (!CanMove && !idle)
+        if (!CanMove && !idle && !isDead)
         {
             velocity.x = 0f;
             velocity.y = rb.velocity.y;

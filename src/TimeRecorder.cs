@@ -18,6 +18,7 @@ public class TimeRecorder : MonoBehaviour
     bool pickedup;
     Collider2D box;
     Collider2D temp;
+    List<Collider2D> touching = new List<Collider2D>();
     int count;
     Collider2D tempB;
     bool tempP;
@@ -63,8 +64,7 @@ public class TimeRecorder : MonoBehaviour
             if (Input.GetKeyDown(KeyCode.E))
             {
                 pickedup = true;
-                // temp is the box entered most recently, even if it has since been left while
-                // another is still touched.
+                // temp is the box entered most recently among those still touched.
                 box = temp;
                 box.transform.GetComponent<BoxScript>().owner = this.transform;
                 shouldPickup = true;
@@ -171,6 +171,7 @@ public class TimeRecorder : MonoBehaviour
         if(other.transform.tag == "Box")
         {
             temp = other;
+            touching.Add(other);
             touch = true; // Only when player or player clones touch the box, touch become true.
             count++;
         }
@@ -181,6 +182,11 @@ public class TimeRecorder : MonoBehaviour
         if (other.transform.tag == "Box")
         {
             count--;
+            touching.Remove(other);
+            if (touching.Count > 0)
+            {
+                temp = touching[touching.Count - 1];
+            }
             // count tracks overlapping boxes. touch clears only when none remain.
             if (count == 0)
             {

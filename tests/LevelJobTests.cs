@@ -196,6 +196,7 @@ public class LevelJobTests : EngineTest
         Assert.True(level.Popup.activeSelf);
         Assert.False(Movement.CanMove);
         Assert.True(PlayerAnimator.GetBool("IsDead"));
+        Assert.False(PlayerAnimator.GetBool("IsTimeTraveling"));
         Assert.False(level.Player.GetComponent<TimeRecorder>().enabled);
         Near(frozen, clone.transform.position);
 
@@ -277,11 +278,13 @@ public class LevelJobTests : EngineTest
         Engine.Step();
         Near(Vector3.Lerp(before, Player.position + new Vector3(0f, 1f, -10f), 0.1f), camera.position);
 
+        Engine.Set(camera.GetComponent<CameraFollow>(), "offset", new Vector3(2f, 1f, -10f));
         Player.position = new Vector3(30f, 3f, 0f);
         before = camera.position;
         Engine.Step();
         Near(before.x, camera.position.x);
         Near(before.y + (Player.position.y + 1f - before.y) * 0.1f, camera.position.y);
+        Near(before.z + (-10f - before.z) * 0.1f, camera.position.z);
     }
 
     [Fact]
@@ -361,6 +364,15 @@ public class LevelJobTests : EngineTest
         Press(KeyCode.E);
         Assert.False(PlayerAnimator.GetBool("HoldingBox"));
         Assert.True(level.Box.GetComponent<BoxScript>().owner == null);
+
+        Object.Instantiate(level.Box, new Vector3(4.6f, 0.5f, 0f), Quaternion.identity);
+        foreach (float x in new[] { 3f, 3.8f, 3f })
+        {
+            Player.position = new Vector3(x, 0.5f, 0f);
+            Engine.Step();
+        }
+        Press(KeyCode.E);
+        Assert.True(level.Box.GetComponent<BoxScript>().owner == Player);
     }
 
     [Fact]

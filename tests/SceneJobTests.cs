@@ -36,7 +36,8 @@ public class SceneJobTests : EngineTest
     public void LaserCamerasSweepAndKill()
     {
         GameObject popup = Popup();
-        new GameObject("Ground").AddComponent<BoxCollider2D>().size = new Vector2(100f, 1f);
+        BoxCollider2D ground = new GameObject("Ground").AddComponent<BoxCollider2D>();
+        ground.size = new Vector2(100f, 1f);
         GameObject player = Body("Player", 0f, 1f);
         LaserCam laser = Laser();
         Engine.Step();
@@ -60,6 +61,13 @@ public class SceneJobTests : EngineTest
         Engine.Step(30);
         Near(pose.z, laser.transform.rotation.z);
         Near(pose.w, laser.transform.rotation.w);
+
+        Object.Destroy(ground.gameObject);
+        Object.Destroy(player);
+        Engine.Step();
+        turned = laser.transform.up.x;
+        Engine.Step();
+        Assert.NotEqual(turned, laser.transform.up.x);
     }
 
     [Fact]
@@ -89,6 +97,13 @@ public class SceneJobTests : EngineTest
     public void MainMenu()
     {
         music_script music = Music();
+        var fresh = new GameObject("Menu").AddComponent<Main_Menu_Script>();
+        Engine.Set(fresh, "music", music.transform);
+        fresh.Continue();
+        Engine.Step();
+        Assert.True(fresh != null);
+        Assert.Single(Object.FindObjectsOfType<music_script>());
+
         PlayerPrefs.SetInt("past", 1);
         PlayerPrefs.SetInt("ending", 1);
         PlayerPrefs.SetInt("dial4.2", 1);
