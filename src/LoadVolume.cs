@@ -15,7 +15,7 @@ public class LoadVolume : MonoBehaviour
         {
             // Level_1 spawns a new music object, assuming none exists yet when this volume is
             // entered.
-            Instantiate(music.gameObject, new Vector3(0, 0, 0), Quaternion.identity);
+            Instantiate(music.gameObject, Vector3.zero, Quaternion.identity);
         }
         else if (scene == "Final_Boss")
         {

@@ -59,7 +59,7 @@ public class Main_Menu_Script : MonoBehaviour
         }
         // A fresh music object is spawned before the sweep; its music tag keeps it alive through
         // the loop.
-        Instantiate(music.gameObject, new Vector3(0, 0, 0), Quaternion.identity);
+        Instantiate(music.gameObject, Vector3.zero, Quaternion.identity);
         Transform[] objarr = FindObjectsOfType(typeof(Transform)) as Transform[];
         foreach (Transform obj in objarr)
         {
@@ -113,7 +113,7 @@ public class Main_Menu_Script : MonoBehaviour
     /// </summary>
     public void Levelload(string scene)
     {
-        Instantiate(music.gameObject, new Vector3(0, 0, 0), Quaternion.identity);
+        Instantiate(music.gameObject, Vector3.zero, Quaternion.identity);
         Transform[] objarr = FindObjectsOfType(typeof(Transform)) as Transform[];
         foreach (Transform obj in objarr)
         {

@@ -35,10 +35,6 @@ public class MovingPlatform : MonoBehaviour
             float moveMag = moving.magnitude;
             Vector3 normal = moving / moveMag;
 
-            Vector2 Moving;
-
-            Moving.x = (endpos.position.x - GetComponent<Transform>().position.x) * Time.deltaTime * PlatformSpeed;
-            Moving.y = (endpos.position.y - GetComponent<Transform>().position.x) * Time.deltaTime * PlatformSpeed;
             // Direction times PlatformSpeed, so the speed is the same however far the target is.
             GetComponent<Rigidbody2D>().velocity = normal * PlatformSpeed;
             

@@ -149,12 +149,11 @@ public class TimePlayback : MonoBehaviour //This script manages Player Clones
             anim.SetBool("HoldingBox", false);
         }
 
-        // Same condition as above, so the velocity copied at 623 is replaced with zero in the same
+        // Same condition as above, so the velocity copied there is replaced with zero in the same
         // frame.
-        if (box != null && box.transform.GetComponent<BoxScript>().owner == transform && box != null)
+        if (box != null && box.transform.GetComponent<BoxScript>().owner == transform)
         {
-            Vector3 vel = new Vector3(0f, 0f, 0f);
-            box.GetComponent<Rigidbody2D>().velocity = vel;
+            box.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
         }
 
         anim.SetFloat("height", rb.velocity.y);

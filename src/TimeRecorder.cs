@@ -37,8 +37,7 @@ public class TimeRecorder : MonoBehaviour
                 anim.SetBool("HoldingBox", false);
                 if (box != null)
                 {
-                    Vector3 vel = new Vector3(0f, 0f, 0f);
-                    box.GetComponent<Rigidbody2D>().velocity = vel;
+                    box.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
                 }
                 // The box is dropped so that replaying the pickup can hand it to the clone.
                 box = null;
@@ -77,8 +76,7 @@ public class TimeRecorder : MonoBehaviour
                 pickedup = false;
                 if (box != null)
                 {
-                    Vector3 vel = new Vector3(0f, 0f, 0f);
-                    box.GetComponent<Rigidbody2D>().velocity = vel;
+                    box.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
                 }
                 box = null;
             }
