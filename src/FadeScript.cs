@@ -40,7 +40,7 @@ public class FadeScript : MonoBehaviour
         {
             // Destroys every object except those tagged music, so the music player survives into
             // the next scene.
-            Transform[] objarr = FindObjectsOfType(typeof(Transform)) as Transform[];
+            Transform[] objarr = FindObjectsOfType<Transform>();
             foreach (Transform obj in objarr)
             {
                 if (obj.tag != "music")

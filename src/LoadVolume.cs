@@ -35,7 +35,7 @@ public class LoadVolume : MonoBehaviour
         if (other.transform.tag == "Player")
         {
             // Everything except music-tagged objects is destroyed before loading.
-            Transform[] objarr = FindObjectsOfType(typeof(Transform)) as Transform[];
+            Transform[] objarr = FindObjectsOfType<Transform>();
             foreach (Transform obj in objarr)
             {
                 if(obj.tag != "music")

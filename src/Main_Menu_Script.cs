@@ -13,7 +13,7 @@ public class Main_Menu_Script : MonoBehaviour
     public void Play()
     {
         // Clears everything but the music object before starting a new game.
-        Transform[] objarr = FindObjectsOfType(typeof(Transform)) as Transform[];
+        Transform[] objarr = FindObjectsOfType<Transform>();
         foreach (Transform obj in objarr)
         {
             if (obj.tag != "music")
@@ -60,7 +60,7 @@ public class Main_Menu_Script : MonoBehaviour
         // A fresh music object is spawned before the sweep; its music tag keeps it alive through
         // the loop.
         Instantiate(music.gameObject, Vector3.zero, Quaternion.identity);
-        Transform[] objarr = FindObjectsOfType(typeof(Transform)) as Transform[];
+        Transform[] objarr = FindObjectsOfType<Transform>();
         foreach (Transform obj in objarr)
         {
             if (obj.tag != "music")
@@ -78,7 +78,7 @@ public class Main_Menu_Script : MonoBehaviour
     /// </summary>
     public void SettingsMenu()
     {
-        Transform[] objarr = FindObjectsOfType(typeof(Transform)) as Transform[];
+        Transform[] objarr = FindObjectsOfType<Transform>();
         foreach (Transform obj in objarr)
         {
             if (obj.tag != "music")
@@ -96,7 +96,7 @@ public class Main_Menu_Script : MonoBehaviour
 
     public void Level_Select()
     {
-        Transform[] objarr = FindObjectsOfType(typeof(Transform)) as Transform[];
+        Transform[] objarr = FindObjectsOfType<Transform>();
         foreach (Transform obj in objarr)
         {
             if (obj.tag != "music")
@@ -114,7 +114,7 @@ public class Main_Menu_Script : MonoBehaviour
     public void Levelload(string scene)
     {
         Instantiate(music.gameObject, Vector3.zero, Quaternion.identity);
-        Transform[] objarr = FindObjectsOfType(typeof(Transform)) as Transform[];
+        Transform[] objarr = FindObjectsOfType<Transform>();
         foreach (Transform obj in objarr)
         {
             if (obj.tag != "music")

@@ -9,7 +9,7 @@ public class PauseMenu : MonoBehaviour
     /// </summary>
     public void RestartButtonPressed()
     {
-        Transform[] objarr = FindObjectsOfType(typeof(Transform)) as Transform[];
+        Transform[] objarr = FindObjectsOfType<Transform>();
         foreach (Transform obj in objarr)
         {
             if (obj.tag != "music")

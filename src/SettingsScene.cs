@@ -54,7 +54,7 @@ public class SettingsScene : MonoBehaviour
 
     public void OptionsMenuBackButtonPressed()
     {
-        Transform[] objarr = FindObjectsOfType(typeof(Transform)) as Transform[];
+        Transform[] objarr = FindObjectsOfType<Transform>();
         foreach (Transform obj in objarr)
         {
             if (obj.tag != "music")

@@ -22,7 +22,7 @@ public class TempCutSceneScript : MonoBehaviour
             if (Input.GetKey(KeyCode.Space))
             {
                 // Keeps only objects tagged music so the music player carries over.
-                Transform[] objarr = FindObjectsOfType(typeof(Transform)) as Transform[];
+                Transform[] objarr = FindObjectsOfType<Transform>();
                 foreach (Transform obj in objarr)
                 {
                     if (obj.tag != "music")

@@ -30,18 +30,6 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.Find(typeof(T)).Cast<T>().ToArray();
-
-        /// <summary>The array's element type is the type asked for, so it can be cast to T[].</summary>
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            List<Component> found = Engine.Find(type);
-            Array array = Array.CreateInstance(type, found.Count);
-            for (int i = 0; i < found.Count; i++)
-            {
-                array.SetValue(found[i], i);
-            }
-            return (Object[])array;
-        }
     }
 
     public sealed class GameObject : Object
