@@ -4,7 +4,7 @@ public class ExitDoorScript : MonoBehaviour
 {
 
 
-    private bool flag = true;
+    private bool closed = true;
     // Start is called before the first frame update
     void Start()
     {
@@ -23,11 +23,11 @@ public class ExitDoorScript : MonoBehaviour
     {
         if (other.tag == "Player")
         {
-            if (flag)
+            if (closed)
             {
                 GetComponent<Animator>().SetBool("IsOpen", true);
                 GetComponent<AudioSource>().Play();
-                flag = false;
+                closed = false;
             }
         }
     }

@@ -4,7 +4,7 @@ public class Final_boss_cutscene : MonoBehaviour
 {
     private float timer;
     [SerializeField] private Dialogue dialogue;
-    private bool flag = true;
+    private bool flipPending = true;
     // Start is called before the first frame update
     void Start()
     {
@@ -17,14 +17,14 @@ public class Final_boss_cutscene : MonoBehaviour
         // Timer starts counting at scene load; the flip happens once, on the first frame after 4
         // seconds.
         timer += Time.deltaTime;
-        if (timer > 4f && flag)
+        if (timer > 4f && flipPending)
         {
             Vector3 newscale = transform.localScale;
             // Negating x scale mirrors the sprite horizontally so the figure turns to face the
             // other way.
             newscale.x *= -1;
             transform.localScale = newscale;
-            flag = false;
+            flipPending = false;
         }
     }
     /// <summary>

@@ -10,7 +10,7 @@ public class PlayerMovement : MonoBehaviour // Basic player movement
     public bool isDead;
     public bool idle;
     Animator anim;
-    Collision2D o;
+    Collision2D platform;
 
     // Start is called before the first frame update
     void Start()
@@ -44,8 +44,8 @@ public class PlayerMovement : MonoBehaviour // Basic player movement
                 // below.
                 velocity.y = rb.velocity.y;
             }
-            bool movingRight = Mathf.Abs(velocity.x) > 0f;
-            anim.SetBool("IsRunning", movingRight);
+            bool isRunning = Mathf.Abs(velocity.x) > 0f;
+            anim.SetBool("IsRunning", isRunning);
 
             rb.velocity = velocity; // Move the player
 
@@ -106,9 +106,9 @@ public class PlayerMovement : MonoBehaviour // Basic player movement
 
         // Added after this frame's velocity is set, so the player rides along with the platform
         // horizontally.
-        if (o != null)
+        if (platform != null)
         {
-            Vector2 moving = new Vector2(o.rigidbody.velocity.x, 0f);
+            Vector2 moving = new Vector2(platform.rigidbody.velocity.x, 0f);
             rb.velocity = rb.velocity + moving;
         }
 
@@ -129,7 +129,7 @@ public class PlayerMovement : MonoBehaviour // Basic player movement
         // Holds only the latest platform. Leaving any platform clears it.
         if (other.transform.tag == "Moving Platform") //When the player lands on a platform, the platform's velocity changes player's velocity manually because the player's rigidbody is disabled
         {
-            o = other;
+            platform = other;
         }
     }
 
@@ -137,7 +137,7 @@ public class PlayerMovement : MonoBehaviour // Basic player movement
     {
         if (other.transform.tag == "Moving Platform")
         {
-            o = null;
+            platform = null;
         }
     }
 

@@ -11,8 +11,8 @@ public class Player_ending_Script : MonoBehaviour
     private Rigidbody2D rb;
     [SerializeField] private Dialogue dialogue;
     int Counter;
-    bool flag = true;
-    bool flag2 = true;
+    bool dialoguePending = true;
+    bool animationsPending = true;
     // Start is called before the first frame update
     void Start()
     {
@@ -36,17 +36,17 @@ public class Player_ending_Script : MonoBehaviour
             velocity.x = 0f * speed;
             anim.SetBool("IsRunning", false);
         }
-        // flag2 and flag make each timed event fire once; without them the call would repeat every
-        // frame.
-        if (timer > 6f && flag2)
+        // animationsPending and dialoguePending make each timed event fire once; without them the
+        // call would repeat every frame.
+        if (timer > 6f && animationsPending)
         {
             PlayAnimations();
-            flag2 = false;
+            animationsPending = false;
         }
-        if (timer > 10f && flag)
+        if (timer > 10f && dialoguePending)
         {
             FindObjectOfType<DialogueManager>().StartDialogue(dialogue);
-            flag = false;
+            dialoguePending = false;
         }
         // Velocity is reset every frame, so outside the run window the body is held still
         // horizontally.

@@ -9,8 +9,8 @@ public class Player_intro_script : MonoBehaviour
     [SerializeField] Transform exclam;
     [SerializeField] private Dialogue dialogue;
     private Rigidbody2D rb;
-    bool flag = true;
-    bool flag2 = true;
+    bool dialoguePending = true;
+    bool exclamPending = true;
     // Start is called before the first frame update
     void Start()
     {
@@ -36,22 +36,23 @@ public class Player_intro_script : MonoBehaviour
             velocity.x = 0f * speed;
             anim.SetBool("IsRunning", false);
         }
-        if (timer > 10f && flag)
+        if (timer > 10f && dialoguePending)
         {
             FindObjectOfType<DialogueManager>().StartDialogue(dialogue);
-            flag = false;
+            dialoguePending = false;
         }
         // The exclamation mark appears once at 6.5 seconds and is hidden again 2 seconds later.
-        if (timer > 6.5 && flag2)
+        if (timer > 6.5 && exclamPending)
         {
             exclam.gameObject.SetActive(true);
             exclam.GetComponent<AudioSource>().Play();
             // Volume is set after Play; it applies immediately to the playing source.
             exclam.GetComponent<AudioSource>().volume = 0.1f;
-            flag2 = false;
+            exclamPending = false;
         }
-        // flag2 is false only after the exclamation was shown, so this cannot hide it early.
-        if (timer > 6.5 + 2 && !flag2) //2 seconds
+        // exclamPending is false only after the exclamation was shown, so this cannot hide it
+        // early.
+        if (timer > 6.5 + 2 && !exclamPending) //2 seconds
         {
             exclam.gameObject.SetActive(false);
         }

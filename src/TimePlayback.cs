@@ -15,7 +15,7 @@ public class TimePlayback : MonoBehaviour //This script manages Player Clones
     Vector3 startpos;
     Animator anim;
     private Rigidbody2D rb;
-    Collision2D o;
+    Collision2D platform;
     List<TimePoint> recording;
     bool replay = true;
     bool canReplay = true;
@@ -55,8 +55,8 @@ public class TimePlayback : MonoBehaviour //This script manages Player Clones
                     // instead of copied velocities.
                     rb.velocity = new Vector2(recording[count].GetVelocity().x, rb.velocity.y);
 
-                    bool movingRight = Mathf.Abs(recording[count].GetVelocity().x) > 0f;
-                    anim.SetBool("IsRunning", movingRight);
+                    bool isRunning = Mathf.Abs(recording[count].GetVelocity().x) > 0f;
+                    anim.SetBool("IsRunning", isRunning);
 
                     if (recording[count].GetVelocity().x < 0f) // Face same direction player does
                     {
@@ -106,9 +106,9 @@ public class TimePlayback : MonoBehaviour //This script manages Player Clones
                 }
             }
 
-            if (o != null)
+            if (platform != null)
             {
-                Vector2 moving = new Vector2(o.rigidbody.velocity.x, 0f);
+                Vector2 moving = new Vector2(platform.rigidbody.velocity.x, 0f);
                 rb.velocity = rb.velocity + moving;
             }
 
@@ -198,7 +198,7 @@ public class TimePlayback : MonoBehaviour //This script manages Player Clones
     {
         if (other.transform.tag == "Moving Platform") //Same purpose as PlayerMovement.cs
         {
-            o = other;
+            platform = other;
         }
     }
 
@@ -206,7 +206,7 @@ public class TimePlayback : MonoBehaviour //This script manages Player Clones
     {
         if (other.transform.tag == "Moving Platform")
         {
-            o = null;
+            platform = null;
         }
     }
 

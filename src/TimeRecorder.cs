@@ -17,11 +17,11 @@ public class TimeRecorder : MonoBehaviour
     bool touch;
     bool pickedup;
     Collider2D box;
-    Collider2D temp;
+    Collider2D touchedBox;
     List<Collider2D> touching = new List<Collider2D>();
     int count;
-    Collider2D tempB;
-    bool tempP;
+    Collider2D startBox;
+    bool startPickedup;
     public Animator anim;
     public ParticleSystem record_ps;
 
@@ -63,8 +63,8 @@ public class TimeRecorder : MonoBehaviour
             if (Input.GetKeyDown(KeyCode.E))
             {
                 pickedup = true;
-                // temp is the box entered most recently among those still touched.
-                box = temp;
+                // touchedBox is the box entered most recently among those still touched.
+                box = touchedBox;
                 box.transform.GetComponent<BoxScript>().owner = this.transform;
                 shouldPickup = true;
             }
@@ -119,8 +119,8 @@ public class TimeRecorder : MonoBehaviour
         startPos = GetComponent<Rigidbody2D>().position;
         isRecording = true;
         // The held box at the start is saved so the clone begins holding the same box.
-        tempB = box;
-        tempP = pickedup;
+        startBox = box;
+        startPickedup = pickedup;
     }
 
     void StopRecording()
@@ -147,9 +147,9 @@ public class TimeRecorder : MonoBehaviour
         clone.tag = "Player_clone";
 
 
-        if (tempB != null && tempP)
+        if (startBox != null && startPickedup)
         {
-            tempB.transform.GetComponent<BoxScript>().owner = clone.transform;
+            startBox.transform.GetComponent<BoxScript>().owner = clone.transform;
         }
         clone.GetComponent<TimePlayback>().StartPlayback(new List<TimePoint>(recording));
     }
@@ -168,7 +168,7 @@ public class TimeRecorder : MonoBehaviour
     {
         if(other.transform.tag == "Box")
         {
-            temp = other;
+            touchedBox = other;
             touching.Add(other);
             touch = true; // Only when player or player clones touch the box, touch become true.
             count++;
@@ -183,7 +183,7 @@ public class TimeRecorder : MonoBehaviour
             touching.Remove(other);
             if (touching.Count > 0)
             {
-                temp = touching[touching.Count - 1];
+                touchedBox = touching[touching.Count - 1];
             }
             // count tracks overlapping boxes. touch clears only when none remain.
             if (count == 0)
