@@ -21,8 +21,8 @@ public class CameraFollow : MonoBehaviour
         }
         else
         {
-            Vector3 pos = new Vector3(transform.position.x, target.position.y, offset.z); //Locks horizontal camera, still keeps vertical scrolling. Primary usage is in ending scene animation.
-            transform.position = Vector3.Lerp(transform.position, pos + new Vector3(0f, offset.y, 0f), smoothing);
+            Vector3 pos = new Vector3(transform.position.x, target.position.y + offset.y, offset.z); //Locks horizontal camera, still keeps vertical scrolling. Primary usage is in ending scene animation.
+            transform.position = Vector3.Lerp(transform.position, pos, smoothing);
         }
     }
 }

@@ -17,9 +17,7 @@ public class TimeRecorder : MonoBehaviour
     bool touch;
     bool pickedup;
     Collider2D box;
-    Collider2D touchedBox;
     List<Collider2D> touching = new List<Collider2D>();
-    int count;
     Collider2D startBox;
     bool startPickedup;
     public Animator anim;
@@ -63,8 +61,8 @@ public class TimeRecorder : MonoBehaviour
             if (Input.GetKeyDown(KeyCode.E))
             {
                 pickedup = true;
-                // touchedBox is the box entered most recently among those still touched.
-                box = touchedBox;
+                // The box entered most recently among those still touched.
+                box = touching[touching.Count - 1];
                 box.transform.GetComponent<BoxScript>().owner = this.transform;
                 shouldPickup = true;
             }
@@ -168,10 +166,8 @@ public class TimeRecorder : MonoBehaviour
     {
         if(other.transform.tag == "Box")
         {
-            touchedBox = other;
             touching.Add(other);
             touch = true; // Only when player or player clones touch the box, touch become true.
-            count++;
         }
     }
 
@@ -179,14 +175,9 @@ public class TimeRecorder : MonoBehaviour
     {
         if (other.transform.tag == "Box")
         {
-            count--;
             touching.Remove(other);
-            if (touching.Count > 0)
-            {
-                touchedBox = touching[touching.Count - 1];
-            }
-            // count tracks overlapping boxes. touch clears only when none remain.
-            if (count == 0)
+            // touching holds the overlapping boxes. touch clears only when none remain.
+            if (touching.Count == 0)
             {
                 touch = false;
             }
